@@ -77,12 +77,12 @@ namespace RENRENIA {
             // At most one interval call per Update. Example: interval 0.1 and one frame of 0.35 s
             // give one call and a next target of 0.2, so the rest fire on following frames.
             if (_timeElapsed >= _nextInterval) {
+                // Advancing from the target rather than from elapsed keeps calls on the 0.1, 0.2,
+                // 0.3 grid without drift. It comes first, so a callback's Restart stands.
+                _nextInterval += _interval;
                 onInterval?.Invoke();
                 onIntervalWithName?.Invoke(idenName);
                 onIntervalWithObject?.Invoke(idenObject);
-                // Advancing from the target rather than from elapsed keeps calls on the 0.1, 0.2,
-                // 0.3 grid without drift.
-                _nextInterval += _interval;
             }
             
             // Stop runs before the completion callbacks, so a callback can call Restart or Play to

@@ -1,0 +1,12 @@
+namespace Sunflower
+{
+	public enum MonsterLifeCycle
+	{
+		WaitToInvade,
+		Growing,
+		Ripe,
+		DyingAway,
+		Gone,
+		Recalling,
+	}
+}

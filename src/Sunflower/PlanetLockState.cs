@@ -1,0 +1,9 @@
+namespace Sunflower
+{
+	public enum PlanetLockState
+	{
+		Locked,
+		WaitToUnlock,
+		Unlocked,
+	}
+}

@@ -1,0 +1,9 @@
+namespace Sunflower
+{
+	public enum Temperature
+	{
+		Cold,
+		Comfortable,
+		Hot,
+	}
+}
