@@ -49,6 +49,9 @@ namespace Sunflower
 			});
 			Messenger.AddListener (MessageDef.RESET_GAME, () => {
 				_spawnCount = 0;
+				// The speed is reset first, as the restarted spawner places its first box at once.
+				_bandTween.timeScale = 1f;
+				_bandSpeedFactor = 1;
 				// Boxes are only torn down and the spawner restarted if the game sequence has
 				// already begun.
 				if (_bandCoroutine != null) {
@@ -59,8 +62,6 @@ namespace Sunflower
 					StopCoroutine (_bandCoroutine);
 					_bandCoroutine = StartCoroutine (Begin ());
 				}
-				_bandTween.timeScale = 1f;
-				_bandSpeedFactor = 1;
 			});
 			Messenger<PlanetController>.AddListener (MessageDef.UPDATE_BACKGROUND, (PlanetController planet) => {
 				_bandTween.timeScale = planet.Spec.BandSpeedFactor;

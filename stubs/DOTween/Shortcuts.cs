@@ -36,15 +36,15 @@ namespace DG.Tweening {
 
         /// <summary>Moves about the start value by up to strength, less as it goes, and ends on the start value.</summary>
         public static Tweener DOShakeScale(this Transform target, float duration, float strength = 1, int vibrato = 10, float randomness = 90) =>
-            DOTween.To<Vector3, NoOptions>(() => target.localScale, v => target.localScale = v, Vector3.one * strength, duration,
-                                          (start, s, t) => start + Vector3.Scale(Shake(), s) * (1 - t), (a, b) => a + b)
-                   .SetEase(Ease.Linear).SetTarget(target);
+            DOTween.To<Vector3, NoOptions>(() => target.localScale, v => target.localScale = v, Vector3.zero, duration,
+                                          (start, end, t) => start + Shake() * (strength * (1 - t)), (a, b) => a + b)
+                   .SetRelative().SetTarget(target);
 
         public static Tweener DOShakeAnchorPos(this RectTransform target, float duration, float strength = 100, int vibrato = 10,
                                                float randomness = 90, bool snapping = false, bool fadeOut = true) =>
-            DOTween.To<Vector2, NoOptions>(() => target.anchoredPosition, v => target.anchoredPosition = v, new Vector2(strength, strength),
-                                          duration, (start, s, t) => start + (Vector2)Vector3.Scale(Shake(), s) * (1 - t), (a, b) => a + b)
-                   .SetEase(Ease.Linear).SetTarget(target);
+            DOTween.To<Vector2, NoOptions>(() => target.anchoredPosition, v => target.anchoredPosition = v, Vector2.zero, duration,
+                                          (start, end, t) => start + (Vector2)Shake() * (strength * (1 - t)), (a, b) => a + b)
+                   .SetRelative().SetTarget(target);
 
         static Vector3 Shake() => new Vector3(Random.Range(-1f, 1f), Random.Range(-1f, 1f), Random.Range(-1f, 1f));
 

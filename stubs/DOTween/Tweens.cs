@@ -11,14 +11,15 @@ using UnityEngine;
 namespace DG.Tweening {
     public delegate void TweenCallback();
 
-    public enum Ease { Linear, InCubic, OutElastic, OutQuad }
+    /// <summary>Linear is the default, as the band's boxes and texture move at a constant speed.</summary>
+    public enum Ease { Linear, InCubic, OutElastic }
 
     public abstract class Tween {
         public float timeScale = 1;
         /// <summary>Called once, at the end of the last loop.</summary>
         public TweenCallback onComplete;
         internal object id, target;
-        internal Ease ease = Ease.OutQuad;
+        internal Ease ease = Ease.Linear;
         internal int loops = 1;
         internal bool relative;
         internal float duration;
@@ -61,11 +62,10 @@ namespace DG.Tweening {
 
         internal static float Evaluate(Ease ease, float t) {
             switch (ease) {
-                case Ease.Linear: return t;
                 case Ease.InCubic: return t * t * t;
                 case Ease.OutElastic:
                     return t <= 0 || t >= 1 ? t : MathF.Pow(2, -10 * t) * MathF.Sin((t - 0.075f) * (2 * MathF.PI) / 0.3f) + 1;
-                default: return t * (2 - t);
+                default: return t;
             }
         }
     }
@@ -216,7 +216,7 @@ namespace DG.Tweening.Core {
         }
 
         internal override void Render(float time) =>
-            _setter(_lerp(_start, _end, duration > 0 ? Evaluate(ease, time / duration) : 1));
+            _setter(time < duration ? _lerp(_start, _end, Evaluate(ease, time / duration)) : _end);
     }
 }
 

@@ -53,7 +53,8 @@ namespace UnityEngine {
 
         static bool IsRunning(Component c) => c.IsAlive && c.gameObject.activeInHierarchy;
 
-        internal static IEnumerable<GameObject> ActiveObjects() => Descendants(roots.ToArray()).Where(o => o.activeInHierarchy);
+        /// <summary>The live objects that are active in the hierarchy, in hierarchy order.</summary>
+        public static IEnumerable<GameObject> ActiveObjects() => Descendants(roots.ToArray()).Where(o => o.activeInHierarchy);
 
         static IEnumerable<GameObject> Descendants(IEnumerable<Transform> transforms) =>
             transforms.SelectMany(t => Descendants(t.Cast<Transform>()).Prepend(t.gameObject));

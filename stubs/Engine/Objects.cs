@@ -28,7 +28,6 @@ namespace UnityEngine {
         public static GameObject Instantiate(GameObject original, Transform parent = null, bool worldPositionStays = true) {
             var map = new Dictionary<Object, Object>();
             var copy = Clone(original, map);
-            copy.name = original.name + "(Clone)";
             foreach (var pair in map)
                 if (pair.Key is Component from)
                     foreach (var field in from.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
