@@ -31,10 +31,10 @@ public static class Program {
         switch (words.FirstOrDefault()) {
             case null:
                 break;
-            case "wait" when words.Length == 2:
-                Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
+            case "wait" when words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var seconds):
+                Wait(seconds);
                 break;
-            case "tap" when words.Length is 2 or 3:
+            case "tap" when words.Length == 2 || words.Length == 3 && int.TryParse(words[2], out _):
                 if (!Tap(words[1], words.Length == 3 ? int.Parse(words[2]) : 1)) output.WriteLine("no active button " + words[1]);
                 break;
             case "key" when words.Length == 2 && words[1] == "escape":

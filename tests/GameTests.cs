@@ -203,6 +203,16 @@ public class GameTests : SceneTest {
     }
 
     [Fact]
+    public void SettledMonsterGrowsSlowerOnAPlanetOfTheOtherTemperature() {
+        Begin();
+        var monster = Buy(3, 1000);
+        Program.Wait(17);
+        Assert.Equal(MonsterLifeCycle.Growing, monster.LifeCycle);
+        Program.Wait(0.5f);
+        Assert.Equal(MonsterLifeCycle.Ripe, monster.LifeCycle);
+    }
+
+    [Fact]
     public void RecallPaysTheCurrentPriceRemovesTheMonsterAndRegrowsThePlanet() {
         Begin();
         var monster = Buy(2, 500);
@@ -210,6 +220,7 @@ public class GameTests : SceneTest {
         int price = monster.Price;
         Tap("Planet0");
         Assert.Equal(1000 + price, InfoController.Ins.WalletValue);
+        Assert.Equal(MonsterLifeCycle.Recalling, monster.LifeCycle);
         Assert.False(Planet(0).IsOccupied);
         Assert.Contains("recall", OneShots);
         Assert.NotNull(Find("PlaceIndicator"));
@@ -238,6 +249,7 @@ public class GameTests : SceneTest {
 
     [Fact]
     public void UnlockingTheLastPlanetPausesShowsTheResultSavesItAndOkResetsAndResumes() {
+        SaveController.Ins.SaveData.historyItemDatas.AddRange(Enumerable.Range(0, 13).Select(i => new HistoryItemData(0, 5000 + i, 50)));
         Begin();
         var monster = Buy(2, 500);
         for (int i = 0; i < 10; i++) {
@@ -249,8 +261,10 @@ public class GameTests : SceneTest {
         Assert.False(Audio[0].isPlaying);
         Assert.Equal(TextOf("Time"), TextOf("TimeResult"));
         Assert.Matches(@"^\(超过了[5-9][0-9]%的玩家\)$", TextOf("Rate"));
-        var saved = new SaveController().SaveData.historyItemDatas.Single();
-        Assert.Equal(Seconds(TextOf("Time")), saved.score);
+        var saved = new SaveController().SaveData.historyItemDatas;
+        Assert.Equal(13, saved.Count);
+        Assert.Equal(Seconds(TextOf("Time")), saved[0].score);
+        Assert.Equal(5011, saved[12].score);
 
         Tap("Ok");
         Assert.Equal(1f, Time.timeScale);

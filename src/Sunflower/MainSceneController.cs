@@ -36,14 +36,13 @@ namespace Sunflower
 
 				var currentTimestamp = new System.DateTimeOffset (System.DateTime.UtcNow).ToUnixTimeSeconds ();
 				SaveController.Ins.SaveData.historyItemDatas.Add (new HistoryItemData (currentTimestamp, timeController.TotalSeconds, rate));
-				// The new entry is added at the end, so removing index 13 drops it when the list
-				// is already full.
+				// Sort order depends on HistoryItemData's comparison: fastest first, so removing
+				// index 13 drops the slowest entry when the list was already full.
+				SaveController.Ins.SaveData.historyItemDatas.Sort ();
 				if (SaveController.Ins.SaveData.historyItemDatas.Count > 13)
 				{
 					SaveController.Ins.SaveData.historyItemDatas.RemoveAt(13);
 				}
-				// Sort order depends on HistoryItemData's comparison.
-				SaveController.Ins.SaveData.historyItemDatas.Sort ();
 				SaveController.Ins.Save ();
 			});
 			Messenger<bool>.AddListener (MessageDef.PAUSE_GAME, (bool b) => {

@@ -84,6 +84,8 @@ namespace Sunflower
 
         public void Recall()
         {
+            // Update has no branch for Recalling, so the monster stops growing while it leaves.
+            LifeCycle = MonsterLifeCycle.Recalling;
             imgGrowingPhaseAppearance.rectTransform.DOKill(false);
             imgGrowingPhaseAppearance.DOKill(false);
             animator.SetTrigger("Recall");

@@ -24,7 +24,8 @@ namespace UnityEngine {
         public static bool operator !=(Object a, Object b) => !(a == b);
 
         /// <summary>Copies the whole hierarchy: each component anew with its public fields copied, and a
-        /// reference into the original hierarchy pointing into the copy.</summary>
+        /// reference into the original hierarchy pointing into the copy. The copy keeps the original's name,
+        /// without Unity's "(Clone)", so that a tap can name it.</summary>
         public static GameObject Instantiate(GameObject original, Transform parent = null, bool worldPositionStays = true) {
             var map = new Dictionary<Object, Object>();
             var copy = Clone(original, map);
