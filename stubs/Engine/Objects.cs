@@ -149,7 +149,7 @@ namespace UnityEngine {
         readonly MonoBehaviour _owner;
         readonly IEnumerator _routine;
         internal bool done;
-        internal object wait;
+        object _wait;
         int _yieldFrame;
         double _secondsLeft;
 
@@ -160,15 +160,15 @@ namespace UnityEngine {
                 done = true;
                 return;
             }
-            wait = _routine.Current;
+            _wait = _routine.Current;
             _yieldFrame = Host.frame;
-            _secondsLeft = wait is WaitForSeconds w ? w.seconds : 0;
+            _secondsLeft = _wait is WaitForSeconds w ? w.seconds : 0;
         }
 
         /// <summary>Resumes a routine that waits for the next frame or for scaled seconds, or, at the end
         /// of the frame, one that waits for it; a routine ends with its object.</summary>
         internal void Tick(bool endOfFrame) {
-            if (done || endOfFrame != wait is WaitForEndOfFrame) return;
+            if (done || endOfFrame != _wait is WaitForEndOfFrame) return;
             if (!_owner || !_owner.gameObject.activeInHierarchy) {
                 done = true;
                 return;
