@@ -18,11 +18,7 @@ public static class SceneBuilder {
         .ToArray();
     static readonly string[] MenuSprites = { "bg_tab01", "bg_tab02", "bg_mo01", "bg_mo02", "bg_mo03", "switch_on01", "switch_off01" };
 
-    static SpriteAtlas _mainAtlas, _menuAtlas;
-
     public static void Build() {
-        _mainAtlas = new SpriteAtlas(MainSprites.Select(name => new Sprite(name, new Vector2(200, 200))));
-        _menuAtlas = new SpriteAtlas(MenuSprites.Select(name => new Sprite(name, new Vector2(200, 200))));
         var prefabs = new GameObject("Prefabs");
         prefabs.SetActive(false);
         var scene = new GameObject("Scene");
@@ -53,8 +49,8 @@ public static class SceneBuilder {
         AddButton(Node("Setting", canvas.transform, 80, 80, 480, 900), main.OnBtnCbSetting);
         BuildIntro(canvas.transform);
 
-        res.mainAtlas = _mainAtlas;
-        res.menuAndViewAtlas = _menuAtlas;
+        res.mainAtlas = new SpriteAtlas(MainSprites.Select(name => new Sprite(name, new Vector2(200, 200))));
+        res.menuAndViewAtlas = new SpriteAtlas(MenuSprites.Select(name => new Sprite(name, new Vector2(200, 200))));
         res.pfbPauseMenuView = PauseMenu(prefabs.transform);
         res.pfbGameClearResultView = GameClearResult(prefabs.transform);
         res.pfbGameOverView = GameOver(prefabs.transform);
