@@ -28,14 +28,15 @@ public static class Program {
 
     public static void Execute(string line, TextWriter output) {
         var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        int n = 1;
         switch (words.FirstOrDefault()) {
             case null:
                 break;
             case "wait" when words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var seconds):
                 Wait(seconds);
                 break;
-            case "tap" when words.Length == 2 || words.Length == 3 && int.TryParse(words[2], out _):
-                if (!Tap(words[1], words.Length == 3 ? int.Parse(words[2]) : 1)) output.WriteLine("no active button " + words[1]);
+            case "tap" when words.Length == 2 || words.Length == 3 && int.TryParse(words[2], out n):
+                if (!Tap(words[1], n)) output.WriteLine("no active button " + words[1]);
                 break;
             case "key" when words.Length == 2 && words[1] == "escape":
                 Host.PressKey(KeyCode.Escape);
