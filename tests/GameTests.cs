@@ -218,6 +218,7 @@ public class GameTests : SceneTest {
         var monster = Buy(2, 500);
         Program.Wait(2);
         int price = monster.Price;
+        Assert.Equal("1000", TextOf("Wallet"));
         Tap("Planet0");
         Assert.Equal(1000 + price, InfoController.Ins.WalletValue);
         Assert.Equal(MonsterLifeCycle.Recalling, monster.LifeCycle);

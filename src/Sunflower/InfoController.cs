@@ -33,7 +33,7 @@ namespace Sunflower
 				// fighting a new one.
 				DOTween.Kill (2);
 				// Counts up from the displayed number, which may be mid-animation.
-				txtWalletValue.DOCounter (int.Parse (txtWalletValue.text), v, 0.8f).SetId (2);
+				txtWalletValue.DOCounter (int.Parse (txtWalletValue.text), v, 0.8f, false).SetId (2);
 			}
 
 			_walletValue = v;
@@ -56,7 +56,7 @@ namespace Sunflower
 				DOTween.Kill (2);
 				// The count runs from the shown figure to the new total while the stored value
 				// jumps at once.
-				txtWalletValue.DOCounter (int.Parse (txtWalletValue.text), _walletValue + planet.Monster.Price, 0.8f).SetId (2);
+				txtWalletValue.DOCounter (int.Parse (txtWalletValue.text), _walletValue + planet.Monster.Price, 0.8f, false).SetId (2);
 				_walletValue += planet.Monster.Price;
 				ptcWalletGain.Play ();
 

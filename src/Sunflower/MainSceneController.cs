@@ -80,8 +80,8 @@ namespace Sunflower
 				
 				if(Application.platform == RuntimePlatform.Android)
 				{
-					AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");  
-					AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");  
+					using AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");  
+					using AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");  
 					// On Android, back sends the app to the background instead of quitting.
 					jo.Call<bool>("moveTaskToBack", true); 
 				}

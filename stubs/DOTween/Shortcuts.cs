@@ -13,10 +13,10 @@ namespace DG.Tweening {
         public static TweenerCore<Color, Color, ColorOptions> DOFade(this Graphic target, float endValue, float duration) =>
             DOTween.ToAlpha(() => target.color, c => target.color = c, endValue, duration).SetTarget(target);
 
-        /// <summary>Writes plain integers, with no thousands separators.</summary>
-        public static Tweener DOCounter(this Text target, int fromValue, int endValue, float duration) {
+        /// <summary>Writes integers, with thousands separators unless addThousandsSeparator is false.</summary>
+        public static Tweener DOCounter(this Text target, int fromValue, int endValue, float duration, bool addThousandsSeparator = true) {
             int value = fromValue;
-            return DOTween.To<int, NoOptions>(() => value, v => target.text = (value = v).ToString(), endValue, duration,
+            return DOTween.To<int, NoOptions>(() => value, v => target.text = (value = v).ToString(addThousandsSeparator ? "N0" : "D", System.Globalization.CultureInfo.InvariantCulture), endValue, duration,
                                               (a, b, t) => (int)System.Math.Round(a + (b - a) * (double)t), (a, b) => a + b)
                           .SetTarget(target);
         }

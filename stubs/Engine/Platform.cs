@@ -56,7 +56,9 @@ namespace UnityEngine {
         public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, _options);
     }
 
-    public class AndroidJavaObject {
+    public class AndroidJavaObject : IDisposable {
+        public void Dispose() { }
+
         public T Call<T>(string methodName, params object[] args) {
             Debug.Log("AndroidJavaObject.Call " + methodName);
             return default;
