@@ -1,8 +1,7 @@
 namespace Sunflower
 {
 	/// <summary>
-	/// Event names for Messenger. Some files broadcast or listen with the literal values, so each value is the one
-	/// those files use for the same event.
+	/// Event names for Messenger.
 	/// </summary>
 	public static class MessageDef
 	{

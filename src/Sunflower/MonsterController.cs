@@ -23,14 +23,14 @@ namespace Sunflower
 
 	    private void Awake()
 	    {
-		    // Every live monster destroys itself on "5". OnDestroy removes the listener so the
+		    // Every live monster destroys itself on RESET_GAME. OnDestroy removes the listener so the
 		    // messenger keeps no reference to a destroyed object.
-		    Messenger.AddListener("5", DoDestroy);
+		    Messenger.AddListener(MessageDef.RESET_GAME, DoDestroy);
 	    }
 
 	    private void OnDestroy()
 	    {
-		    Messenger.RemoveListener("5", DoDestroy);
+		    Messenger.RemoveListener(MessageDef.RESET_GAME, DoDestroy);
 		    // Kills the invade move without completing it, so its onComplete never runs on a
 		    // destroyed monster.
 		    transform.DOKill(false);

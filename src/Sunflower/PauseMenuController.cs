@@ -69,9 +69,9 @@ namespace Sunflower
         {
             AudioController.Ins.PlayOneShot(ResController.Ins.adClick);
             Pop();
-            // Restart pops the menu, broadcasts "9" and then stops background music, in that
+            // Restart pops the menu, broadcasts GAME_OVER and then stops background music, in that
             // order.
-            Messenger.Broadcast("9");
+            Messenger.Broadcast(MessageDef.GAME_OVER);
             AudioController.Ins.StopBackgroundMusic();
         }
 
@@ -79,8 +79,8 @@ namespace Sunflower
         {
             AudioController.Ins.PlayOneShot(ResController.Ins.adClick);
             Pop();
-            // Close pops the menu and broadcasts "8" with false.
-            Messenger<bool>.Broadcast("8", false);
+            // Close pops the menu and broadcasts PAUSE_GAME with false.
+            Messenger<bool>.Broadcast(MessageDef.PAUSE_GAME, false);
         }
 
         public void OnBtnCbToggleMusic()

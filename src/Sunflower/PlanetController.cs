@@ -189,7 +189,7 @@ namespace Sunflower
                 BeingInvaded = false;
                 // Listeners run after IsOccupied is cleared but while Monster still refers to the
                 // recalled monster.
-                Messenger<PlanetController>.Broadcast("1", this);
+                Messenger<PlanetController>.Broadcast(MessageDef.SUCCESS_HIT_BY_MONSTER, this);
                 imgPlanetAppearance.gameObject.SetActive(true);
                 imgOccupiedByBg.gameObject.SetActive(false);
                 Monster.Recall();

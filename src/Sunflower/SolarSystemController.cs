@@ -6,7 +6,7 @@ namespace Sunflower
 {
     /// <summary>
     /// Keeps planets in child order. It unlocks them one at a time as the combined monster value
-    /// reaches the next planet's UnlockThreshold, and broadcasts "7" once the last one is unlocked.
+    /// reaches the next planet's UnlockThreshold, and broadcasts GAME_CLEAR once the last one is unlocked.
     /// </summary>
     public class SolarSystemController : MonoBehaviour
     {
@@ -44,16 +44,16 @@ namespace Sunflower
 
 	    private void Awake()
 	    {
-		    // The same "5" message that makes monsters destroy themselves also rebuilds the board.
-		    Messenger.AddListener("5", () =>
+		    // The same RESET_GAME message that makes monsters destroy themselves also rebuilds the board.
+		    Messenger.AddListener(MessageDef.RESET_GAME, () =>
 		    {
 			    Reset();
 		    });
 
-            Messenger<PlanetController>.AddListener("1", 
+            Messenger<PlanetController>.AddListener(MessageDef.SUCCESS_HIT_BY_MONSTER, 
 		    planet =>
 		    {
-			    // On "1", a new planet is chosen only when none is indicated.
+			    // On SUCCESS_HIT_BY_MONSTER, a new planet is chosen only when none is indicated.
 			    if (IndicatedIndex == -1)
 			    {
 				    RandomizeIndicator();
@@ -184,12 +184,12 @@ namespace Sunflower
             if(_gameDone)
                 return;
             
-            // Finishing means the last planet is unlocked. _gameDone keeps "7" to one broadcast
+            // Finishing means the last planet is unlocked. _gameDone keeps GAME_CLEAR to one broadcast
             // until Reset.
             if (_planets[GetAllPlanets().Count - 1].LockState == PlanetLockState.Unlocked)
             {
                 _gameDone = true;
-                Messenger.Broadcast("7");
+                Messenger.Broadcast(MessageDef.GAME_CLEAR);
                 return;
             }
 
@@ -197,7 +197,7 @@ namespace Sunflower
             if (_waitToUnlockIndex < GetAllPlanets().Count && GetAllOccupiedMonsterPrice() >= _planets[_waitToUnlockIndex].Spec.UnlockThreshold)
             {
                 _planets[_waitToUnlockIndex].LockState = PlanetLockState.Unlocked;
-                Messenger<PlanetController>.Broadcast("6", _planets[_waitToUnlockIndex]);
+                Messenger<PlanetController>.Broadcast(MessageDef.UPDATE_BACKGROUND, _planets[_waitToUnlockIndex]);
                 // The newly unlocked planet may be the only free one, so a hidden indicator is
                 // reassigned.
                 if (IndicatedIndex == -1)

@@ -28,14 +28,14 @@ namespace Sunflower
 
         private void Awake()
         {
-            // "4" starts the clock. "5" resets it to zero, and it restarts counting only if a
+            // BEGIN_GAME_SEQ starts the clock. RESET_GAME resets it to zero, and it restarts counting only if a
             // clock coroutine was already started.
-            Messenger.AddListener("4", () =>
+            Messenger.AddListener(MessageDef.BEGIN_GAME_SEQ, () =>
             {
                 _coroutine = StartCoroutine(Count());
             });
 
-            Messenger.AddListener("5", () =>
+            Messenger.AddListener(MessageDef.RESET_GAME, () =>
             {
                 _secs = 0;
                 txtTime.text = ConvertToTimeString(_secs);
