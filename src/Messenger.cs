@@ -53,8 +53,7 @@ public static class Messenger {
         // Select is deferred. Each handler runs only when the foreach reaches it, so the calls
         // alternate handler, returnCall, handler, returnCall, with one returnCall per handler.
         var invocationList = MessengerInternal.GetInvocationList<Func<TReturn>>(eventType)
-                                              .Select(del => del())
-                                              .Cast<TReturn>();
+                                              .Select(del => del());
         // An exception thrown by returnCall stops the remaining handlers from running, because
         // they have not been invoked yet.
         foreach (var state in invocationList)
@@ -107,8 +106,7 @@ public static class Messenger<T> {
         // Same deferred pattern. Each handler receives arg1, and its result reaches returnCall
         // before the next handler runs.
         var invocationList = MessengerInternal.GetInvocationList<Func<T, TReturn>>(eventType)
-                                              .Select(del => del(arg1))
-                                              .Cast<TReturn>();
+                                              .Select(del => del(arg1));
         foreach (var state in invocationList)
             returnCall(state);
     }
@@ -156,8 +154,7 @@ public static class Messenger<T, U> {
 
         // As above, with both arguments passed to each handler in turn.
         var invocationList = MessengerInternal.GetInvocationList<Func<T, U, TReturn>>(eventType)
-                                              .Select(del => del(arg1, arg2))
-                                              .Cast<TReturn>();
+                                              .Select(del => del(arg1, arg2));
         foreach (var state in invocationList)
             returnCall(state);
     }

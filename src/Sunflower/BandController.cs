@@ -70,7 +70,7 @@ namespace Sunflower
 				// Boxes already moving pick up the new planet speed; pooled inactive ones get it
 				// when spawned.
 				foreach (Transform bandBox in rtBandBoxs) {
-					if (bandBox.GetComponent<BandBoxController> ().gameObject.activeSelf)
+					if (bandBox.gameObject.activeSelf)
 						bandBox.GetComponent<BandBoxController> ().SetScrollSpeedFactor (_bandSpeedFactor);
 				}
 			});

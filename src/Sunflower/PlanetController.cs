@@ -170,7 +170,7 @@ namespace Sunflower
                 int p = SolarSystemController.Ins.GetAllOccupiedMonsterPrice();
                 // The fill is clamped, e.g. a total of 150 against a threshold of 100 shows a full
                 // bar of 1.
-                slTotalPower.value = Mathf.Clamp01((float)p / (float)Spec.UnlockThreshold);
+                slTotalPower.value = Mathf.Clamp01((float)p / Spec.UnlockThreshold);
                 txtTotalPower.text = p.ToString();
             }
         }
