@@ -30,7 +30,7 @@ namespace Sunflower
 			priceRoot.gameObject.SetActive (true);
 
 			// Picks one of spec ids 0 to 5; the upper bound of Random.Range for ints is exclusive.
-			MonsterSpec monsterSpec = MonsterSpec.GetSpecById (Random.Range (0, 6));
+			MonsterSpec monsterSpec = MonsterSpec.GetSpecById (Random.Range (0, MonsterSpec.Count));
 			// The monster is created once per box and reused on recycle; after a purchase it has
 			// left the placeholder, so a fresh one is made.
 			if (monsterPlaceHolder.childCount == 0)
@@ -62,9 +62,8 @@ namespace Sunflower
 			// Travel distance is the band width plus two box widths, so the box starts and ends
 			// fully off screen.
 			float screenWidth = transform.parent.GetComponent<RectTransform> ().rect.width + GetComponent<RectTransform> ().rect.width * 2;
-			// Duration is distance over 50 units per second, matching Defaults.BandSpeed at a
-			// speed factor of 1.
-			moveTween = transform.DOLocalMoveX (screenWidth, screenWidth / 50).SetRelative ();
+			// Duration is distance over Defaults.BandSpeed, the band's speed at a factor of 1.
+			moveTween = transform.DOLocalMoveX (screenWidth, screenWidth / Defaults.BandSpeed).SetRelative ();
 
 			// At the end of travel the box reports itself to BandController for pooling.
 			moveTween.onComplete = () => {

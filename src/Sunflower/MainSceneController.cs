@@ -16,9 +16,9 @@ namespace Sunflower
 			Input.multiTouchEnabled = false;
 
 			float ratio = (float)Screen.height / Screen.width;
-			// Matches width at 4:3 (ratio 1.33) and height at 2:1, blending between, e.g. 16:9
-			// gives about 0.65.
-			G.Ins.mainCanvas.GetComponent<CanvasScaler> ().matchWidthOrHeight = Mathf.Clamp01 (1 - (ratio - 1.33f) / 0.66999996f);
+			// Matches height at 4:3 (ratio 1.33) and width at 2:1, blending between, e.g. 16:9
+			// gives about 0.33.
+			G.Ins.mainCanvas.GetComponent<CanvasScaler> ().matchWidthOrHeight = Mathf.Clamp01 (1 - (ratio - 1.33f) / (2f - 1.33f));
 			viewController = GetComponent<ViewController> ();
 
 			Messenger.AddListener (MessageDef.GAME_CLEAR, () => {
