@@ -61,9 +61,9 @@ namespace Sunflower
 
 			// Travel distance is the band width plus two box widths, so the box starts and ends
 			// fully off screen.
-			float screenWidth = transform.parent.GetComponent<RectTransform> ().rect.width + GetComponent<RectTransform> ().rect.width * 2;
+			float travelDistance = transform.parent.GetComponent<RectTransform> ().rect.width + GetComponent<RectTransform> ().rect.width * 2;
 			// Duration is distance over Defaults.BandSpeed, the band's speed at a factor of 1.
-			moveTween = transform.DOLocalMoveX (screenWidth, screenWidth / Defaults.BandSpeed).SetRelative ();
+			moveTween = transform.DOLocalMoveX (travelDistance, travelDistance / Defaults.BandSpeed).SetRelative ();
 
 			// At the end of travel the box reports itself to BandController for pooling.
 			moveTween.onComplete = () => {

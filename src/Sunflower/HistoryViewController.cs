@@ -23,9 +23,9 @@ namespace Sunflower
 				var go = Instantiate (ResController.Ins.pfbHistoryItem, historyContent, false);
 
 				// Saved timestamps are Unix seconds in UTC, converted to local time for display.
-				var startTime = new DateTime (1970, 1, 1, 0, 0, 0, 0, System.DateTimeKind.Utc);
+				var unixEpoch = new DateTime (1970, 1, 1, 0, 0, 0, 0, System.DateTimeKind.Utc);
 				var localTime =
-					startTime.AddSeconds (SaveController.Ins.SaveData.historyItemDatas[i].timestamp).ToLocalTime ();
+					unixEpoch.AddSeconds (SaveController.Ins.SaveData.historyItemDatas[i].timestamp).ToLocalTime ();
 				go.transform.GetChild (0).GetComponent<Text> ().text = localTime.ToString ("yyyy-MM-dd HH:mm");
 				
 				// The score is a duration in seconds; Hours wraps past a day, so 90061 s shows as

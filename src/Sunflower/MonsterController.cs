@@ -135,7 +135,7 @@ namespace Sunflower
         private float _duration;
         private int _originPrice;
         private int _growthMax;
-        private int _finalGrowth;
+        private int _ripePrice;
 
         private void Update()
         {
@@ -164,7 +164,7 @@ namespace Sunflower
                     AudioController.Ins.PlayOneShot(ResController.Ins.adMonsterRipe);
                     _planet.MonsterLifeCycleChanged(MonsterLifeCycle.Ripe);
                     // The value at ripeness is the starting point for the dying-away decline.
-                    _finalGrowth = Price;
+                    _ripePrice = Price;
 
                     LifeCycle = MonsterLifeCycle.Ripe;
                     // Each phase measures time from its own start.
@@ -211,7 +211,7 @@ namespace Sunflower
                 }
 
                 // Linear decline: with a final value of 200, ratio 0.25 gives 150.
-                Price = System.Convert.ToInt32(_finalGrowth * (1 - ratio));
+                Price = System.Convert.ToInt32(_ripePrice * (1 - ratio));
             }
         }
     }

@@ -101,8 +101,8 @@ namespace Sunflower
             Vector2 localPos;
             // Converts the planet's world position into the main canvas's local space, which
             // Invade uses as the anchored target.
-            var worldPos = G.Ins.mainCamera.WorldToScreenPoint(GetIndicatedPlanet().transform.position);
-            RectTransformUtility.ScreenPointToLocalPointInRectangle(G.Ins.mainCanvas.transform as RectTransform, worldPos, G.Ins.mainCamera, out localPos);
+            var screenPos = G.Ins.mainCamera.WorldToScreenPoint(GetIndicatedPlanet().transform.position);
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(G.Ins.mainCanvas.transform as RectTransform, screenPos, G.Ins.mainCamera, out localPos);
             return localPos;
         }
 
@@ -153,23 +153,23 @@ namespace Sunflower
 
         public void RandomizeIndicator()
         {
-            var validIndices = new List<PlanetController>();
+            var validPlanets = new List<PlanetController>();
             
             for (var i = _planets.Count - 1; i >= 0; i--)
             {
                 // Candidates must be unlocked, unoccupied and not targeted by a monster in flight.
                 if (_planets[i].LockState == PlanetLockState.Unlocked && !_planets[i].IsOccupied && !_planets[i].BeingInvaded)
-                    validIndices.Add(_planets[i]);
+                    validPlanets.Add(_planets[i]);
             }
 
-            if (validIndices.Count == 0)
+            if (validPlanets.Count == 0)
             {
                 IndicatedIndex = -1;
                 return;
             }
 
-            var idx = Random.Range(0, validIndices.Count);
-            IndicatedIndex = validIndices[idx].Index;
+            var idx = Random.Range(0, validPlanets.Count);
+            IndicatedIndex = validPlanets[idx].Index;
         }
 
         public static SolarSystemController Ins => _ins;
